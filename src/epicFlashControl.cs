@@ -243,7 +243,7 @@ namespace epicFlash
 				_wmode = value;
 			}
 		}
-		[Bindable(true), Category("Flash Movie Properties"), DefaultValue(QualityOptions.AutoHigh), Description("Change the quality of the .swf"), Browsable(true)]
+		[Bindable(true), Category("Flash Movie Properties"), DefaultValue(QualityOptions.High), Description("Change the quality of the .swf"), Browsable(true)]
 		public QualityOptions Quality 
 		{
 			get 
@@ -404,6 +404,12 @@ namespace epicFlash
 
 				//string for the object codebase
 				string codebase = "http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=" + _mav.ToString() + ",0," + _miv.ToString() + ",0";
+				string prefix = HttpContext.Current.Request.Url.Scheme;
+
+				if (prefix == "https") 
+				{
+					codebase = codebase.Replace("http:","https:");
+				}
 
 				#region OutputDataString
 				output.Write("<div id=\"epicflashcontrol\">"); 
@@ -433,7 +439,7 @@ namespace epicFlash
 						output.Write(",'height','" + _height.ToString() + "'");
 					}
 					//output src
-					output.Write(",'src','" + JsEncode(_src.ToLower().Replace(".swf","")) + "'");
+					output.Write(",'src','" + JsEncode(System.Text.RegularExpressions.Regex.Replace(_src, "\\.swf", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase)) + "'");
 					output.Write(",'name','" + JsEncode(_src.ToLower().Replace(".swf","")) + "'");
 					//output base if necessary
 					if (_base.Length > 0) 
@@ -479,11 +485,11 @@ namespace epicFlash
 							}
 							if (_urlEncode) 
 							{
-								flashvars = flashvars + HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(FlashVars[k].ToString());
+								flashvars = flashvars + HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(Convert.ToString(FlashVars[k]));
 							} 
 							else 
 							{
-								flashvars = flashvars + k + "=" + FlashVars[k].ToString();
+								flashvars = flashvars + k + "=" + Convert.ToString(FlashVars[k]);
 							}
 							cnt++;
 						} 
@@ -507,14 +513,13 @@ namespace epicFlash
 					output.Write(",'play','" + _play + "'");
 					output.Write(",'loop','" + _loop + "'");
 					output.Write(",'scale','" + _scale + "'");
+					output.Write(",'allowscriptaccess','" + _allowscriptaccess.ToString().ToLower() + "'");
 					//finish the output with the closing parenthesis and close tag
 					output.Write(" );</script>" + Environment.NewLine); 
 				}
 
 				//now we must start the output of the noscript object/param/embed tags with all information necessary
 				
-				string prefix = HttpContext.Current.Request.Url.Scheme;
-
 				output.Write("<noscript>");
 				//start outputting the object tag
 				output.WriteBeginTag("object");
@@ -522,11 +527,6 @@ namespace epicFlash
 				//set classid common to all
 				output.WriteAttribute("classid","clsid:D27CDB6E-AE6D-11cf-96B8-444553540000");
 
-				if (prefix == "https") 
-				{
-					codebase = codebase.Replace("http:","https:");
-				}
-				
 				//assign the codebase attribute
 				output.WriteAttribute("codebase",codebase);
 
@@ -639,11 +639,11 @@ namespace epicFlash
 						}
 						if (_urlEncode) 
 						{
-							flashvars2 = flashvars2 + HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(FlashVars[k].ToString());
+							flashvars2 = flashvars2 + HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(Convert.ToString(FlashVars[k]));
 						} 
 						else 
 						{
-							flashvars2 = flashvars2 + k + "=" + FlashVars[k].ToString();
+							flashvars2 = flashvars2 + k + "=" + Convert.ToString(FlashVars[k]);
 						}
 						cnt2++;
 					} 

@@ -101,6 +101,7 @@ public class RenderTests
 		Assert.Contains("<param name=\"quality\" value=\"best\"><param name=\"wmode\" value=\"transparent\">", html);
 		Assert.Contains("<param name=\"scale\" value=\"exactfit\">", html);
 		Assert.Contains("<param name=\"AllowScriptAccess\" value=\"never\">", html);
+		Assert.Contains("'allowscriptaccess','never'", html);
 
 		Assert.Contains("'align','texttop'", Render(c => c.Align = epicFlashControl.AlignOptions.Text_Top));
 		Assert.DoesNotContain("align", Render(c => { }));
