@@ -598,7 +598,7 @@ namespace epicFlash
 				output.WriteAttribute("value",_scale.ToString().ToLower());
 				output.Write('>');
 
-				#region Params (concluded)
+				#region Params
 				//determine align
 				string align2 = "";
 				switch(_align) 
@@ -622,7 +622,7 @@ namespace epicFlash
 				{
 					output.WriteBeginTag("param");
 					output.WriteAttribute("name","align");
-					output.WriteAttribute("value",align2.ToString().ToLower());
+					output.WriteAttribute("value",align2.ToLower());
 					output.Write('>');
 				}
 				//output the flashvars param
